@@ -45,9 +45,9 @@ namespace Base26Calculations
 		{
 			if (first.sign_negative && second.sign_negative)
 			{
-				Base26 tmp1 = first;
+				Base26 tmp1 = new Base26((string)first);
 				tmp1.changesign();
-				Base26 tmp2 = second;
+				Base26 tmp2 = new Base26((string)second);
 				tmp2.changesign();
 				Base26 tmp3 = tmp1 + tmp2;
 				tmp3.changesign();
@@ -55,7 +55,7 @@ namespace Base26Calculations
 			}
 			if (first.sign_negative && !second.sign_negative)
 			{
-				Base26 tmp1 = first;
+				Base26 tmp1 = new Base26((string)first);
 				tmp1.changesign();
 				Base26 tmp2 = second;
 				return (tmp2 - tmp1);
@@ -63,7 +63,7 @@ namespace Base26Calculations
 			if (!first.sign_negative && second.sign_negative)
 			{
 				Base26 tmp1 = first;
-				Base26 tmp2 = second;
+				Base26 tmp2 = new Base26((string)second);
 				tmp2.changesign();
 				return (tmp1 - tmp2);
 			}
@@ -107,9 +107,9 @@ namespace Base26Calculations
 		{
 			if (first.sign_negative && second.sign_negative)
 			{
-				Base26 tmp1 = first;
+				Base26 tmp1 = new Base26((string)first);
 				tmp1.changesign();
-				Base26 tmp2 = second;
+				Base26 tmp2 = new Base26((string)second);
 				tmp2.changesign();
 				Base26 tmp3 = tmp1 - tmp2;
 				tmp3.changesign();
@@ -117,7 +117,7 @@ namespace Base26Calculations
 			}
 			if (first.sign_negative && !second.sign_negative)
 			{
-				Base26 tmp1 = first;
+				Base26 tmp1 = new Base26((string)first);
 				tmp1.changesign();
 				Base26 tmp2 = second;
 				Base26 tmp3 = tmp1 + tmp2;
@@ -127,7 +127,7 @@ namespace Base26Calculations
 			if (!first.sign_negative && second.sign_negative)
 			{
 				Base26 tmp1 = first;
-				Base26 tmp2 = second;
+				Base26 tmp2 = new Base26((string)second);
 				tmp2.changesign();
 				return (tmp1 + tmp2);
 			}
@@ -224,6 +224,7 @@ namespace Base26Calculations
 		{
 			if (!first.sign_negative && second.sign_negative) return true;
 			if (first.sign_negative && !second.sign_negative) return false;
+			if (first.sign_negative && second.sign_negative) return (new Base26(second.value) > new Base26(first.value));
 
 			if (first.value.Length > second.value.Length) return true;
 			if (first.value.Length < second.value.Length) return false;

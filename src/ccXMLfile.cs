@@ -280,7 +280,7 @@ namespace ccXML
 		   }
 		   set
 		   {
-		   		find_subelement(index);
+		   		find_subelement(index).CopyFrom(value);
 		   }	
 		}
 
