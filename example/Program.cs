@@ -33,11 +33,7 @@ namespace Example
 
 		public override void LoadSettings(bool ignore_cache)
 		{
-			if (ignore_cache || (cache == null))
-			{
-				cache = new ccXML_File();
-				cache.Read_from_file(Filename);
-			}
+			if (ignore_cache || (cache == null)) cache = new ccXML_File(Filename);
 			ID = cache.GetValue("Licensing", "ID", "");
 			Code = cache.GetValue("Licensing", "Code", "");
 			Init = cache.GetValue("Licensing", "Init", "");
