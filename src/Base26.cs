@@ -112,7 +112,7 @@ namespace Base26Calculations
 				Base26 tmp2 = new Base26((string)second);
 				tmp2.changesign();
 				Base26 tmp3 = tmp1 - tmp2;
-				tmp3.changesign();
+				if (tmp3.value != "A") tmp3.changesign();
 				return tmp3;
 			}
 			if (first.sign_negative && !second.sign_negative)
@@ -277,6 +277,7 @@ namespace Base26Calculations
 
 		public static bool operator == (Base26 first, Base26 second)
 		{
+			if (((object)first == null) || ((object)second == null)) return ((object)first == (object)second);
 			return ((first.value == second.value) && (first.sign_negative == second.sign_negative));
 		}
 

@@ -11,12 +11,12 @@ namespace Seldenix
 		{
 			string pattern = @"
 				^[a-zA-Z0-9]                 # Match a letter or digit at the beginning.
-				[\w\.-]*                     # Followed by zero or more word characters or dots or dashes.
-				[a-zA-Z0-9]                  # Followed by one characters or digit.
+				([\w\.-]*                    # Followed by zero or more word characters or dots or dashes
+				[a-zA-Z0-9])?                # and one characters or digit, unless the letter or digit stands alone.
 				 @                           # Followed by an at sign.
 				[a-zA-Z0-9]                  # followed by one character or digit.
-				[\w\.-]*                     # Followed by zero or more word characters or dots or dashes.
-				[a-zA-Z0-9]                  # Followed by one characters or digit.
+				([\w\.-]*                    # Followed by zero or more word characters or dots or dashes
+				[a-zA-Z0-9])?                # and one characters or digit, unless the character or digit stands alone.
 				\.                           # Followed by one dot.
 				[a-zA-Z]                     # Followed by one letter.
 				[a-zA-Z\.]*                  # Followed by zero or more letters or dots.

@@ -58,17 +58,18 @@ namespace ccXML
 					
 					} while (character != '>');
 					first_tag = first_tag.Trim();
-					if (!first_tag.StartsWith("?xml", StringComparison.Ordinal)) break;
+					if (!first_tag.StartsWith("?xml", StringComparison.Ordinal) && !first_tag.StartsWith("!", StringComparison.Ordinal)) break;
 				}
 			} while (true);
 			
-			RootElement.Name = first_tag;
+			RootElement.Name = first_tag.TrimEnd('/').Trim();
+			if (first_tag.EndsWith("/", StringComparison.Ordinal)) return true;
 			return RootElement.Read_from_file(infile);
 		}
 
 		private void Write_to_TextWriter(TextWriter outfile) 
 		{
-			outfile.WriteLine("<?xml version = \"1.0\" encoding = \"ISO-8859-1\" standalone = \"yes\" ?>");
+			outfile.WriteLine("<?xml version = \"1.0\" encoding = \"UTF-8\" standalone = \"yes\" ?>");
 			RootElement.Write_to_file(outfile, 0);
 			outfile.Close();
 		}
@@ -262,14 +263,14 @@ namespace ccXML
 		{
 			Name = from.Name;
 			Value = from.Value;
-			sub_elements = from.sub_elements;
+			sub_elements = from.sub_elements.ConvertAll(element => new ccXML_Element(element));
 		}
 
 		public void CopyFrom(ccXML_Element from)
 		{
 			Name = from.Name;
 			Value = from.Value;
-			sub_elements = from.sub_elements;
+			sub_elements = new ccXML_Element(from).sub_elements;
 		}
 
 		public ccXML_Element this[string index]
@@ -389,8 +390,8 @@ namespace ccXML
 				//unless we reached the end of this element, read a sub element
 				if (End_tag.ToLower() != "/" + Name_without_attributes.ToLower())
 				{
-				    ccXML_Element New = new ccXML_Element(inner);
-				    if (!New.Read_from_file(infile)) return false;
+				    ccXML_Element New = new ccXML_Element(inner.TrimEnd('/').Trim());
+				    if (!inner.EndsWith("/", StringComparison.Ordinal) && !New.Read_from_file(infile)) return false;
 				    Add(New);
 				}
 				

@@ -40,6 +40,7 @@ namespace BackEnd.Tests
 			Base26 a = new Base26("-B");
 			Assert.Equal("-D", (a - new Base26("C")).ToString());
 			Assert.Equal("B", (a - new Base26("-C")).ToString());
+			Assert.True(a - new Base26("-B") == new Base26("A"));
 			Assert.Equal("-B", a.ToString());
 		}
 

@@ -22,6 +22,9 @@ namespace BackEnd.Tests
 			ccXML_File from_string = new ccXML_File();
 			Assert.True(from_string.Read_from_string(file.Convert_to_string()));
 			Assert.Equal("a & <b> ä", from_string.GetValue("Main", "Name", ""));
+			ccXML_File with_empty_elements = new ccXML_File();
+			Assert.True(with_empty_elements.Read_from_string("<root><a/><b name=\"x\" /><c>v</c></root>"));
+			Assert.Equal("v", with_empty_elements.RootElement["root/c"].tostring());
 
 			Assert.False(new ccXML_File().Read_from_file(filename));
 			Assert.False(new ccXML_File().Read_from_string(""));
@@ -41,9 +44,13 @@ namespace BackEnd.Tests
 			ccXML_Element to = new ccXML_Element("to");
 			a.copy_all_subelements(ref to);
 			Assert.Equal("value", to["b"].tostring());
+			to["b"].Add(new ccXML_Element("c"));
+			Assert.Null(a["a/b/c"]);
 			ccXML_Element copy = new ccXML_Element();
 			copy.CopyFrom(a);
 			Assert.Equal("value", copy["a/b"].tostring());
+			copy["a/b"].set_value("changed");
+			Assert.Equal("value", a["a/b"].tostring());
 
 			ccXML_File file = new ccXML_File();
 			file.SetValue("Main", "Count", 42);
