@@ -57,15 +57,13 @@ namespace Base26Calculations
 			{
 				Base26 tmp1 = new Base26((string)first);
 				tmp1.changesign();
-				Base26 tmp2 = second;
-				return (tmp2 - tmp1);
+				return (second - tmp1);
 			}
 			if (!first.sign_negative && second.sign_negative)
 			{
-				Base26 tmp1 = first;
 				Base26 tmp2 = new Base26((string)second);
 				tmp2.changesign();
-				return (tmp1 - tmp2);
+				return (first - tmp2);
 			}
 
 
@@ -119,24 +117,20 @@ namespace Base26Calculations
 			{
 				Base26 tmp1 = new Base26((string)first);
 				tmp1.changesign();
-				Base26 tmp2 = second;
-				Base26 tmp3 = tmp1 + tmp2;
+				Base26 tmp3 = tmp1 + second;
 				tmp3.changesign();
 				return tmp3;
 			}
 			if (!first.sign_negative && second.sign_negative)
 			{
-				Base26 tmp1 = first;
 				Base26 tmp2 = new Base26((string)second);
 				tmp2.changesign();
-				return (tmp1 + tmp2);
+				return (first + tmp2);
 			}
 
-			Base26 comp1 = first;
-			Base26 comp2 = second;
-			if (comp2 > comp1)
+			if (second > first)
 			{
-				Base26 tmp3 = comp2 - comp1;
+				Base26 tmp3 = second - first;
 			    tmp3.changesign();
 			    return tmp3;
 			}
@@ -265,14 +259,14 @@ namespace Base26Calculations
 		public static explicit operator string(Base26 from)
 		{
 		    if (!from.sign_negative) return from.value;
-		    return Convert.ToChar('-').ToString() + from.value;
+		    return "-" + from.value;
 		}
 
 
 		public override string ToString()
 		{
 		    if (!sign_negative) return value;
-		    return Convert.ToChar('-').ToString() + value;
+		    return "-" + value;
 		}
 
 		public static bool operator == (Base26 first, Base26 second)
