@@ -333,7 +333,7 @@ namespace ccXML
 			else
 			    Name_without_attributes = Name.Substring(0, Name.IndexOf(" "));
 
-			if (sub_elements.Count > 0) //write subroutine elements
+			if (sub_elements.Count > 0) //write sub elements
 			{
 				if (Name != "") outfile.WriteLine(blanks + "<" + Name + ">");
 				foreach(ccXML_Element element in sub_elements)
